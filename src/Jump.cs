@@ -88,6 +88,7 @@ public class Jump : MonoBehaviour
         {
             deerMeshs.SetActive(true);
             isPossessing = false;
+            if (possessed.GetComponent<InsideObstacle>()) possessed.GetComponent<InsideObstacle>().ReactivateObstacle();
         }
     }
 
@@ -113,6 +114,7 @@ public class Jump : MonoBehaviour
 
         possessed = possessedObj;
         deerMeshs.SetActive(false);
+        if (possessedObj.GetComponent<InsideObstacle>()) startingObjObstacle = possessedObj.GetComponent<InsideObstacle>().Obstacle;
 
         // Ends any jump, so facing no longer follows velocity. The deer meshes stay hidden until
         // the next launch.
