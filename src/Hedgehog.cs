@@ -21,9 +21,10 @@ public class Hedgehog : MonoBehaviour
         Vector3 dir = player.transform.position - transform.position;
         // Flattened to the horizontal plane so only yaw changes.
         dir = new Vector3(dir.x, 0, dir.z);
-        // Measured against -forward, so the negative forward axis ends up facing the player. The
-        // ±5 degree dead zone avoids jitter, and each physics step turns 0.3 degrees.
-        float angle = Vector3.SignedAngle(dir, -transform.forward, Vector3.up);
+        // Measured from -forward to the player, so turning by its sign brings the negative forward
+        // axis to face the player. The ±5 degree dead zone avoids jitter, and each physics step
+        // turns 0.3 degrees.
+        float angle = Vector3.SignedAngle(-transform.forward, dir, Vector3.up);
 
         if (angle > 5)
         {
