@@ -14,7 +14,7 @@ public class Level
         // the project's layer setting
         LayerMask.NameLayer(3, "Platform");
 
-        Box("Ground", new Vector3(0, -0.5f, 20), new Vector3(60, 1, 80), 3, false);
+        Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), 3, false);
         wall = Box("Wall", new Vector3(0, 1.5f, -3), new Vector3(4, 3, 0.5f), 3, false);
         wall.AddComponent<MeshRenderer>().material = Resources.Load("Materials/Opaque/Platform") as Material;
 
@@ -49,7 +49,7 @@ public class Level
         creature = Creature("Creature", new Vector3(0, 1.5f, 12));
         creatureObstacle = Box("CreatureObstacle", new Vector3(0, 1, 13), new Vector3(4, 2, 2), 7, true);
         creature.AddComponent<InsideObstacle>().Obstacle = creatureObstacle;
-        obstacle = Box("Obstacle", new Vector3(8, 1, 8), new Vector3(2, 2, 2), 7, true);
+        obstacle = Box("Obstacle", new Vector3(4, 1, 4), new Vector3(2, 2, 2), 7, true);
 
         hazard = Box("Hazard", new Vector3(16, 1, 0), new Vector3(2, 2, 2), 0, true);
         KillOnContact killOnContact = hazard.AddComponent<KillOnContact>();
@@ -62,7 +62,7 @@ public class Level
         bird.AddComponent<Bird>().transforms = new List<Transform>
         {
             Point("BirdWaypoint1", new Vector3(0, 4, 20)),
-            Point("BirdWaypoint2", new Vector3(10, 4, 20))
+            Point("BirdWaypoint2", new Vector3(0, 4, 30))
         };
 
         hedgehog = new GameObject("Hedgehog");

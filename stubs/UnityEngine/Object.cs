@@ -28,8 +28,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        private bool activeSelf = true;
-
         public int layer;
 
         // Every new GameObject joins the scene.
@@ -41,6 +39,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
+
+        public bool activeSelf { get; private set; } = true;
 
         internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
