@@ -157,8 +157,9 @@ namespace UnityEngine
                         (a, b) = (b, a);
                     }
                     Rigidbody body = a.GetComponent<Rigidbody>();
+                    float overlap = Overlap(a, b, out int axis);
                     if (body == null || a.gameObject == b.gameObject || !a.gameObject.activeInHierarchy
-                        || !b.gameObject.activeInHierarchy || Overlap(a, b, out int axis) < -1e-4f) continue;
+                        || !b.gameObject.activeInHierarchy || overlap < -1e-4f) continue;
 
                     now.Add((a, b));
                     bool entered = !touching.Contains((a, b));
@@ -170,7 +171,7 @@ namespace UnityEngine
                     }
                     else
                     {
-                        Vector3 point = PushOut(body, a, b, axis);
+                        Vector3 point = PushOut(body, a, b, axis, overlap);
                         string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
                         Engine.SendAll(a.gameObject, message, NewCollision(b.gameObject, point));
                         Engine.SendAll(b.gameObject, message, NewCollision(a.gameObject, point));
@@ -213,11 +214,10 @@ namespace UnityEngine
 
         // Pushes the body's box out of the other along the axis of least overlap and cancels its
         // velocity into the surface; gives the other box's point nearest the body's centre.
-        private static Vector3 PushOut(Rigidbody body, BoxCollider box, BoxCollider other, int axis)
+        private static Vector3 PushOut(Rigidbody body, BoxCollider box, BoxCollider other, int axis, float overlap)
         {
             float[] aMin = box.Min(), aMax = box.Max(), bMin = other.Min(), bMax = other.Max();
             float[] n = new float[3], nearest = new float[3];
-            float overlap = System.Math.Min(aMax[axis], bMax[axis]) - System.Math.Max(aMin[axis], bMin[axis]);
             n[axis] = aMin[axis] + aMax[axis] >= bMin[axis] + bMax[axis] ? 1 : -1;
             Vector3 normal = new Vector3(n[0], n[1], n[2]);
             if (overlap > 0) body.transform.position += normal * overlap;
