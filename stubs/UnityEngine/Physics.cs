@@ -157,9 +157,10 @@ namespace UnityEngine
                         (a, b) = (b, a);
                     }
                     Rigidbody body = a.GetComponent<Rigidbody>();
-                    float overlap = Overlap(a, b, out int axis);
                     if (body == null || a.gameObject == b.gameObject || !a.gameObject.activeInHierarchy
-                        || !b.gameObject.activeInHierarchy || overlap < -1e-4f) continue;
+                        || !b.gameObject.activeInHierarchy) continue;
+                    float overlap = Overlap(a, b, out int axis);
+                    if (overlap < -1e-4f) continue;
 
                     now.Add((a, b));
                     bool entered = !touching.Contains((a, b));
