@@ -16,7 +16,7 @@ public class Level
 
         Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), 3, false);
         wall = Box("Wall", new Vector3(0, 1.5f, -3), new Vector3(4, 3, 0.5f), 3, false);
-        wall.AddComponent<MeshRenderer>().material = Resources.Load("Materials/Opaque/Platform") as Material;
+        Render(wall);
 
         player = Box("Player", new Vector3(0, 0.5f, 0), new Vector3(1, 1, 1), 0, false);
         player.AddComponent<Rigidbody>();
@@ -97,8 +97,14 @@ public class Level
     private static GameObject Creature(string name, Vector3 position)
     {
         GameObject creature = Box(name, position, new Vector3(2, 2, 2), 6, true);
-        creature.AddComponent<MeshRenderer>().material = Resources.Load("Materials/Opaque/Platform") as Material;
+        Render(creature);
         return creature;
+    }
+
+    // a renderer with the opaque Platform material
+    private static void Render(GameObject obj)
+    {
+        obj.AddComponent<MeshRenderer>().material = Resources.Load("Materials/Opaque/Platform") as Material;
     }
 
     private static GameObject Child(GameObject parent, string name, Vector3 localPosition)
