@@ -35,8 +35,9 @@ public class Player : MonoBehaviour
 
     private static void Respawn()
     {
-        // Only the position and the jump flags are reset here.
+        // The position, the velocity and the jump flags are reset here.
         player.transform.position = spawn;
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Jump.isJumping = false;
         Jump.isJumpPreview = false;
         Jump.isPossessing = false;
