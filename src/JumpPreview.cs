@@ -57,12 +57,10 @@ public class JumpPreview : MonoBehaviour {
             if (IsInBetween(entryPoint, transform.position, player.transform.position)) continue;
 
             float distance = Vector3.Distance(transform.position, entryPoint);
-            if (Vector3.Distance(transform.position, entryPoint) < minDistance)
+            if (distance < minDistance)
             {
                 closestPoint = entryPoint;
                 minDistance = distance;
-
-                GameObject colliderGameObj = hits[i].transform.gameObject;
             }
         }
 
