@@ -115,7 +115,7 @@ public class GroundMovements : MonoBehaviour
             speed = minSpeed;
 
             // stop the player
-            rb.velocity = new Vector3(0, 0, 0);
+            rb.velocity = Vector3.zero;
         }
 
         // Releasing any one movement key has already reset speed and stopped the body, even if
