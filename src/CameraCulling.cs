@@ -51,14 +51,14 @@ public class CameraCulling : MonoBehaviour {
         // make all obstacles transparent
         for (int i = 0; i < hits.Length; i++)
         {
-            GameObject entryPoint = hits[i].transform.gameObject;
+            GameObject hitObj = hits[i].transform.gameObject;
 
-            if (entryPoint.GetComponent<Player>()) continue;
+            if (hitObj.GetComponent<Player>()) continue;
 
             // the object being possessed is never made transparent
-            if (Jump.isJumpPreview && entryPoint == Jump.possessed) continue;
+            if (Jump.isJumpPreview && hitObj == Jump.possessed) continue;
 
-            MakeTransparent(entryPoint);
+            MakeTransparent(hitObj);
         }
     }
 
@@ -73,9 +73,9 @@ public class CameraCulling : MonoBehaviour {
 
         for (int i = 0; i < hits.Length; i++)
         {
-            GameObject entryPoint = hits[i].transform.gameObject;
+            GameObject hitObj = hits[i].transform.gameObject;
 
-            if (entryPoint == Jump.possessed) return true;
+            if (hitObj == Jump.possessed) return true;
         }
 
         return false;
